@@ -16,8 +16,7 @@ namespace UnityEngine
 
         // Clones the whole hierarchy as a new root; fields that pointed inside the original point at
         // the matching parts of the clone.
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
             var source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
             var copy = source.CloneInto(map, null);
