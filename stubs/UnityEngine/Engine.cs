@@ -117,14 +117,13 @@ namespace UnityEngine
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
             }
             var colliders = Live<Collider2D>();
+            var bodies = colliders.Select(c => c.attachedRigidbody).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++) {
                 for (int j = i + 1; j < colliders.Count; j++) {
                     var a = colliders[i];
                     var b = colliders[j];
-                    var bodyA = a.attachedRigidbody;
-                    var bodyB = b.attachedRigidbody;
-                    if (!a.enabled || !b.enabled || bodyA == bodyB || ignored.Contains((a, b)) || ignored.Contains((b, a)) || !a.Overlaps(b)) continue;
+                    if (!a.enabled || !b.enabled || bodies[i] == bodies[j] || ignored.Contains((a, b)) || ignored.Contains((b, a)) || !a.Overlaps(b)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
                     foreach (var script in a.gameObject.components.OfType<MonoBehaviour>().ToArray()) Send(script, "OnTriggerEnter2D", b);
