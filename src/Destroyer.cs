@@ -9,16 +9,16 @@ public class Destroyer : MonoBehaviour
         // heart.
         if(other.tag =="Player" || other.tag =="PlayerShadow"){
             if(other.name == "Player"){
-                Vector2 position = other.gameObject.transform.position;
+                Vector3 position = other.gameObject.transform.position;
 
-                // The new z takes the old y; the light runner is put back at height 1 and the
+                // The runner keeps its z; the light runner is put back at height 1 and the
                 // shadow at -1.
-                other.gameObject.transform.position = new Vector3(position.x + 25,1,position.y);
+                other.gameObject.transform.position = new Vector3(position.x + 25,1,position.z);
             }
             else if(other.name == "Shadow"){
-                Vector2 position = other.gameObject.transform.position;
+                Vector3 position = other.gameObject.transform.position;
 
-                other.gameObject.transform.position = new Vector3(position.x + 25,-1,position.y);
+                other.gameObject.transform.position = new Vector3(position.x + 25,-1,position.z);
             }
 
             other.gameObject.transform.parent.GetComponent<PlayerInfo>().DamagePlayer();

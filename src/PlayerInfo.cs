@@ -76,7 +76,7 @@ public class PlayerInfo : MonoBehaviour
     }
 
     public void DamagePlayer(){
-        if(!invincible){
+        if(!invincible && hearts > 0){
             damageSound.Play();
             // Starting invincibility first blocks repeated hits during the next two seconds.
             StartCoroutine(Invincible());

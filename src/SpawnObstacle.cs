@@ -45,9 +45,12 @@ public class SpawnObstacle : MonoBehaviour
             obstacleSpeed += 1;
             mo.Speed = obstacleSpeed;
         }
-        // The wait shrinks by 0.0075 seconds per spawn; from 2 seconds it reaches zero after about
-        // 267 spawns.
-        spawnRate -=0.0075f;
+        // The wait shrinks by 0.0075 seconds per spawn, down to half a second, so that it never
+        // reaches zero.
+        if (spawnRate > 0.5f)
+        {
+            spawnRate -=0.0075f;
+        }
 
     }
 
