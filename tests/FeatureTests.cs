@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test for each job of the game, through the start's scene.</summary>
-public class JobTests : SceneTest
+/// <summary>One test for each feature of the game, through the start's scene.</summary>
+public class FeatureTests : SceneTest
 {
     [Fact]
     public void CameraScrollsRight()
